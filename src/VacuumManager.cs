@@ -226,7 +226,7 @@ public class VacuumManager : MonoBehaviour
     Particle_Control_Suck.instance.PlaySuckObjPS();
 
     // A jar with room packs every loose non-jar object already stored, scoring one point each.
-    if (other is JarProperties && ((JarProperties)other).objectsContain.Count < 5)
+    if (other is JarProperties && ((JarProperties)other).objectsContain.Count < ((JarProperties)other).JarMaxContainSize)
     {
       JarProperties casjar = (JarProperties)other;
 
@@ -250,8 +250,8 @@ public class VacuumManager : MonoBehaviour
         temp2.transform.localPosition = new Vector3(Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize));
         Destroy(temp2.rb);
 
-        // With the default size of 5 the recursive call finds the jar full. It takes the else
-        // branch and stores the jar like any object.
+        // Once the jar is full the recursive call takes the else branch and stores the jar like
+        // any object.
         if (casjar.objectsContain.Count >= casjar.JarMaxContainSize)
         {
           HideObject(other);
@@ -282,7 +282,7 @@ public class VacuumManager : MonoBehaviour
                     {
                         JarProperties cast = (JarProperties)temp;
 
-                        if(cast.objectsContain.Count < 5)
+                        if(cast.objectsContain.Count < cast.JarMaxContainSize)
                         {
                             isAdded = true;
 

@@ -182,7 +182,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AJarTakesFiveAtMostAndNeverAnotherJar()
+    public void AJarTakesItsMaximumAtMostAndNeverAnotherJar()
     {
         Program.Start(1);
         Play("press Mouse0", "wait 0.02");
@@ -199,6 +199,18 @@ public class GameTests
         Assert.Equal(new[] { cubes[5], cubes[6] }, secondJar.objectsContain);
         Assert.Equal(new ObjectProperties[] { jar, secondJar }, Vacuum.objectInVacuum);
         Assert.Equal(7, PlayerManager.instance.score);
+
+        Program.Start(1);
+        Play("press Mouse0", "wait 0.02");
+        cubes = Engine.objects.Where(o => o.name == "Cube(Clone)").Select(o => o.GetComponent<ObjectProperties>()).Take(4).ToList();
+        jar = Get<JarProperties>("Jar");
+        jar.JarMaxContainSize = 2;
+        cubes.Take(3).ToList().ForEach(Vacuum.HideObject);
+        Vacuum.HideObject(jar);
+        Assert.Equal(cubes.Take(2), jar.objectsContain);
+        Vacuum.HideObject(cubes[3]);
+        Assert.Equal(cubes.Take(2), jar.objectsContain);
+        Assert.Equal(new ObjectProperties[] { cubes[2], jar, cubes[3] }, Vacuum.objectInVacuum);
     }
 
     [Fact]
