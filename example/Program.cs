@@ -42,8 +42,8 @@ public static class Program
         else if (w.Length == 2 && w[0] == "wait" && Number(w[1], out float seconds))
             for (int i = (int)MathF.Round(seconds / Time.deltaTime); i > 0 && !Engine.quit; i--)
                 Engine.Step();
-        else if (w.Length == 2 && w[0] == "click" && target?.GetComponent<Button>() != null)
-            target.GetComponent<Button>().onClick.Invoke();
+        else if (w.Length == 2 && w[0] == "click" && target?.GetComponent<Button>() is Button button)
+            button.onClick.Invoke();
         else if (w.Length == 2 && w[0] == "show" && target != null)
             Show(target);
         else if (w.Length > 0)

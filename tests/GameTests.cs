@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,6 +22,9 @@ public class GameTests
     static VacuumManager Vacuum => VacuumManager.instance;
 
     static Vector3 At(string name) => GameObject.Find(name).transform.position;
+
+    static List<ObjectProperties> Cubes(int count) =>
+        Engine.objects.Where(o => o.name == "Cube(Clone)").Select(o => o.GetComponent<ObjectProperties>()).Take(count).ToList();
 
     [Fact]
     public void MenuPlayLoadsTheLevelAndQuitQuits()
@@ -186,7 +190,7 @@ public class GameTests
     {
         Program.Start(1);
         Play("press Mouse0", "wait 0.02");
-        var cubes = Engine.objects.Where(o => o.name == "Cube(Clone)").Select(o => o.GetComponent<ObjectProperties>()).Take(7).ToList();
+        var cubes = Cubes(7);
         var jar = Get<JarProperties>("Jar");
         var secondJar = Object.Instantiate(jar.gameObject).GetComponent<JarProperties>();
         cubes.Take(6).ToList().ForEach(Vacuum.HideObject);
@@ -202,7 +206,7 @@ public class GameTests
 
         Program.Start(1);
         Play("press Mouse0", "wait 0.02");
-        cubes = Engine.objects.Where(o => o.name == "Cube(Clone)").Select(o => o.GetComponent<ObjectProperties>()).Take(4).ToList();
+        cubes = Cubes(4);
         jar = Get<JarProperties>("Jar");
         jar.JarMaxContainSize = 2;
         cubes.Take(3).ToList().ForEach(Vacuum.HideObject);
