@@ -82,7 +82,7 @@ public class SoundManager : MonoBehaviour
     while (!stopPlayingFootStep)
     {
 
-      AudioClip[] audioArry = new AudioClip[] { Footstep_Wood_01, Footstep_Wood_02, Footstep_Wood_03, Footstep_Wood_04,
+      AudioClip[] audioArray = new AudioClip[] { Footstep_Wood_01, Footstep_Wood_02, Footstep_Wood_03, Footstep_Wood_04,
       Footstep_Carpet_01, Footstep_Carpet_02, Footstep_Carpet_03, Footstep_Carpet_04 };
 
       // Integer Random.Range excludes its upper bound, so wood picks indices 0 to 3.
@@ -90,7 +90,7 @@ public class SoundManager : MonoBehaviour
       float randomPitch = Random.Range(lowPitchRange, highPitchRange);    //Choose a random pitch to play back our clip at between our high and low pitch ranges.
 
       walkAudioSorce.pitch = randomPitch;
-      walkAudioSorce.clip = audioArry[rndAudio];
+      walkAudioSorce.clip = audioArray[rndAudio];
       walkAudioSorce.Play();
       playingFootStep = true;
 
@@ -189,19 +189,19 @@ public class SoundManager : MonoBehaviour
   public void PlaySuckSound()
   {
     // Repeated entries weight the pick: high 3 in 6, mid 2 in 6, low 1 in 6.
-    AudioClip[] audioArry = new AudioClip[] { Object_In_High, Object_In_High, Object_In_High, Object_In_Mid, Object_In_Mid, Object_In_Low };
+    AudioClip[] audioArray = new AudioClip[] { Object_In_High, Object_In_High, Object_In_High, Object_In_Mid, Object_In_Mid, Object_In_Low };
 
-    int rndAudio = Random.Range(0, 6);
+    int rndAudio = Random.Range(0, audioArray.Length);
     float randomPitch = Random.Range(lowPitchRange, highPitchRange);    //Choose a random pitch to play back our clip at between our high and low pitch ranges.
 
 		spark.Emit(1);
 		// A fresh AudioSource per suck lets sounds overlap. Each one is destroyed after its clip
 		// length.
-		AudioSource baba = gameObject.AddComponent<AudioSource>();
-		baba.pitch = randomPitch;
-    baba.clip = audioArry[rndAudio];
-		baba.Play();
+		AudioSource suckAudioSource = gameObject.AddComponent<AudioSource>();
+		suckAudioSource.pitch = randomPitch;
+    suckAudioSource.clip = audioArray[rndAudio];
+		suckAudioSource.Play();
 
-		Destroy(baba, baba.clip.length);
+		Destroy(suckAudioSource, suckAudioSource.clip.length);
 	}
 }
