@@ -106,9 +106,9 @@ public class VacuumManager : MonoBehaviour
           foreach (var pair in vaccumObjectList)
           {
             ObjectProperties currentObject = pair.Key;
-            if(currentObject is OpenObjectProperties)
+            if(currentObject is OpenObjectProperties openObject)
             {
-              ((OpenObjectProperties) currentObject).BeShoot();
+              openObject.BeShoot();
             }
             
           }
@@ -226,15 +226,13 @@ public class VacuumManager : MonoBehaviour
     Particle_Control_Suck.instance.PlaySuckObjPS();
 
     // A jar with room packs every loose non-jar object already stored, scoring one point each.
-    if (other is JarProperties && ((JarProperties)other).objectsContain.Count < ((JarProperties)other).JarMaxContainSize)
+    if (other is JarProperties jar && jar.objectsContain.Count < jar.JarMaxContainSize)
     {
-      JarProperties casjar = (JarProperties)other;
-
-      List<ObjectProperties> temp = new List<ObjectProperties>(objectInVacuum);
+      List<ObjectProperties> storedObjects = new List<ObjectProperties>(objectInVacuum);
       // Iterates a copy because objectInVacuum changes inside the loop.
-      foreach ( ObjectProperties temp2 in temp)
+      foreach ( ObjectProperties storedObject in storedObjects)
       {
-        if(temp2 is JarProperties)
+        if(storedObject is JarProperties)
         {
           continue;
         }
@@ -242,17 +240,17 @@ public class VacuumManager : MonoBehaviour
         PlayerManager.instance.AddScore(1);
 
 
-        objectInVacuum.Remove(temp2);
+        objectInVacuum.Remove(storedObject);
 
-        temp2.gameObject.SetActive(true);
-        casjar.objectsContain.Add(temp2);
-        temp2.transform.SetParent(casjar.transform);
-        temp2.transform.localPosition = new Vector3(Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize));
-        Destroy(temp2.rb);
+        storedObject.gameObject.SetActive(true);
+        jar.objectsContain.Add(storedObject);
+        storedObject.transform.SetParent(jar.transform);
+        storedObject.transform.localPosition = new Vector3(Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize));
+        Destroy(storedObject.rb);
 
         // Once the jar is full the recursive call takes the else branch and stores the jar like
         // any object.
-        if (casjar.objectsContain.Count >= casjar.JarMaxContainSize)
+        if (jar.objectsContain.Count >= jar.JarMaxContainSize)
         {
           HideObject(other);
           return;
@@ -261,7 +259,7 @@ public class VacuumManager : MonoBehaviour
 
       // A jar with room left is stored hidden with its motion zeroed, ready to shoot out with its
       // contents.
-      objectInVacuum.Add((ObjectProperties)casjar);
+      objectInVacuum.Add(jar);
       other.gameObject.SetActive(false);
       other.rb.velocity = new Vector3();
       other.rb.angularVelocity = new Vector3();
@@ -276,18 +274,16 @@ public class VacuumManager : MonoBehaviour
             // never packed into jars.
             if (!(other is JarProperties))
             {
-                foreach ( ObjectProperties temp in objectInVacuum)
+                foreach ( ObjectProperties storedObject in objectInVacuum)
                 {
-                    if(temp is JarProperties)
+                    if(storedObject is JarProperties storedJar)
                     {
-                        JarProperties cast = (JarProperties)temp;
-
-                        if(cast.objectsContain.Count < cast.JarMaxContainSize)
+                        if(storedJar.objectsContain.Count < storedJar.JarMaxContainSize)
                         {
                             isAdded = true;
 
-                            cast.objectsContain.Add(other);
-                            other.transform.SetParent(cast.transform);
+                            storedJar.objectsContain.Add(other);
+                            other.transform.SetParent(storedJar.transform);
                             other.transform.localPosition = new Vector3(Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize), Random.Range(-sphereSize, sphereSize));
                             Destroy(other.rb);
                             PlayerManager.instance.AddScore(1);
